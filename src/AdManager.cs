@@ -86,11 +86,10 @@ public class AdManager : MonoBehaviour {
 	/// <param name="level">Level.</param>
 	void OnLevelWasLoaded(int level) 
 	{
-		// PlayerPrefs.GetInt returns 0 for a missing key, so sound stays paused until a nonzero
-		// preference has been saved.
+		// 0 = Sound, 1 = No Sound, as in SettingsManager; a missing key reads as 0.
 		int soundPrefValue = PlayerPrefs.GetInt (SettingsManager.soundPref);
 
-		if (soundPrefValue == 0) {
+		if (soundPrefValue != 0) {
 			AudioListener.pause = true;
 		} else {
 			AudioListener.pause = false;
@@ -460,7 +459,7 @@ public class AdManager : MonoBehaviour {
 	{
 		int soundPrefValue = PlayerPrefs.GetInt (SettingsManager.soundPref);
 
-		if (soundPrefValue == 0) {
+		if (soundPrefValue != 0) {
 			AudioListener.pause = true;
 		} else {
 			AudioListener.pause = false;

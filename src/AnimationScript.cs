@@ -48,12 +48,13 @@ public class AnimationScript : MonoBehaviour {
             return;
         float t = Time.time - startTime;
         // Playback runs at 30 frames per second, so 1.5 s gives frame 45. All 120 frames take
-        // about 4 s, then playback stops.
+        // about 4 s, then the main menu loads.
         counter = (int)Mathf.Round(t * 30);
 
         if(counter >= pictures.Count)
         {
             this.playAnimation = false;
+            Application.LoadLevel("MainMenuScene");
             return;
         }
         
