@@ -25,7 +25,7 @@ public static class Program {
 		while ((line = Console.ReadLine()) != null) {
 			try {
 				Run(line.Trim().Split(' '));
-			} catch (FormatException) {
+			} catch (Exception) {
 				Console.WriteLine("not a command: " + line);
 			}
 		}

@@ -13,7 +13,6 @@ namespace GoogleMobileAds.Api {
 	}
 
 	public class AdFailedToLoadEventArgs : EventArgs {
-		public string Message;
 	}
 
 	public class BannerView {
@@ -40,7 +39,7 @@ namespace GoogleMobileAds.Api {
 			if (loaded) {
 				AdLoaded?.Invoke(this, EventArgs.Empty);
 			} else {
-				AdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+				AdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs());
 			}
 		}
 
