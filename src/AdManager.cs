@@ -135,8 +135,8 @@ public class AdManager : MonoBehaviour {
 			ChartboostSDK.Chartboost.cacheRewardedVideo(rewardedVideoAdLocation);
 		}
 
-		// The interstitial is null only before the first request. After that it is replaced by
-		// RequestInterstitial on close or on a failed show.
+		// The interstitial is null only before the first request. After that RequestInterstitial
+		// replaces it whenever it is not loaded, as after a close.
 		if (this.interstitial == null) {
 			this.RequestInterstitial();
 		}
@@ -503,7 +503,14 @@ public class AdManager : MonoBehaviour {
 	{
 		string adUnitId = "ca-app-pub-0000000000000000/0000000000";
 
-		// Each call builds a new InterstitialAd and subscribes the handlers on that new object.
+		// A loaded interstitial is kept. Any other is destroyed before a new InterstitialAd takes its
+		// place with the handlers subscribed on it.
+		if (this.interstitial != null) {
+			if (this.interstitial.IsLoaded ()) {
+				return;
+			}
+			this.interstitial.Destroy ();
+		}
 		this.interstitial = new InterstitialAd (adUnitId);
 		this.interstitial.AdLoaded += HandleInterstitialLoaded;
 		this.interstitial.AdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -521,8 +528,8 @@ public class AdManager : MonoBehaviour {
 
 	private void ShowInterstitial()
 	{
-		// If nothing is loaded or an ad was already shown, start a fresh load and leave for the
-		// main scene.
+		// If nothing is loaded or an ad was already shown, make sure an interstitial is loading or
+		// loaded, and leave for the main scene.
 		if (this.interstitial.IsLoaded () && !this.adShownAlready) {
 			this.interstitial.Show ();
 		} else {

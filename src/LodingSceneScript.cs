@@ -8,6 +8,12 @@ using Soomla.Store;
 /// </summary>
 public class LodingSceneScript : MonoBehaviour {
 
+	/// <summary>
+	/// Set once the intro is asked for, so a store that reports ready after the timeout only
+	/// records it.
+	/// </summary>
+	private bool introLoaded;
+
 	void Start () {
 		
 		int sound = PlayerPrefs.GetInt(SettingsManager.soundPref);
@@ -54,11 +60,15 @@ public class LodingSceneScript : MonoBehaviour {
 
 	private void OnSoomlaStoreInitialized() {
 		NovaSpinAssets.storeInitialized = true;
-		Application.LoadLevel("IntroScene");
+		if (!introLoaded) {
+			introLoaded = true;
+			Application.LoadLevel("IntroScene");
+		}
 	}
 	
 	private IEnumerator WaitAndGoToIntroScene (float waitTime) {
 		yield return new WaitForSeconds(waitTime);
+		introLoaded = true;
 		Application.LoadLevel("IntroScene");
 	}
 	

@@ -26,9 +26,11 @@ public class SceneFadeInOut : MonoBehaviour {
 		if (fadeIn || fadeOut) {
 			fadeDir = fadeOut ? 1.0f : -1.0f;
 			
-			// With the default 1 s from loadScene, alpha moves by deltaTime per second of OnGUI
-			// time; OnGUI can run several times per frame, which makes the fade faster.
-			alpha += fadeDir * Time.deltaTime/timeToCompleteFading;
+			// OnGUI runs for several events each frame, so alpha moves on the repaint event alone,
+			// once a frame, and a fade takes timeToCompleteFading seconds.
+			if (Event.current.type == EventType.Repaint) {
+				alpha += fadeDir * Time.deltaTime/timeToCompleteFading;
+			}
 			GUI.color = new Color { a = alpha };
 			GUI.depth = drawDepth;
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeTexture);

@@ -110,6 +110,19 @@ namespace UnityEngine {
 		public GUIStyle label = new GUIStyle();
 	}
 
+	public enum EventType {
+		Layout,
+		Repaint
+	}
+
+	/// <summary>
+	/// The GUI event that OnGUI is being called for.
+	/// </summary>
+	public class Event {
+		public static Event current;
+		public EventType type;
+	}
+
 	/// <summary>
 	/// The immediate GUI; in place of a screen, a label whose text differs from the one drawn
 	/// before it is a line "label TEXT" on standard output.

@@ -9,7 +9,7 @@ namespace UnityEngine {
 
 	/// <summary>
 	/// Runs frames as Unity's player loop does: Start, fixed steps with physics, Update, coroutines,
-	/// OnGUI, then a scene load asked for during the frame.
+	/// OnGUI for a layout and a repaint event, then a scene load asked for during the frame.
 	/// </summary>
 	public static class Host {
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -60,7 +60,10 @@ namespace UnityEngine {
 			}
 			Broadcast("Update");
 			RunRoutines();
-			Broadcast("OnGUI");
+			foreach (EventType type in new[] { EventType.Layout, EventType.Repaint }) {
+				Event.current = new Event { type = type };
+				Broadcast("OnGUI");
+			}
 			if (SceneManager.pending != null) {
 				LoadScene(SceneManager.pending);
 			}
