@@ -271,11 +271,11 @@ public class AdManager : MonoBehaviour {
 	private void didCacheInterstitial(ChartboostSDK.CBLocation location) 
 	{
 		// A location matches by Equals or by reference.
-		if (location.Equals (randomAdLocation) || (object)location == (object)randomAdLocation) {
+		if (location.Equals (randomAdLocation) || location == randomAdLocation) {
 			this.isChartboostRandomStaticInterstitialAdReady = true;
-		} else if (location.Equals (videoInterstitalAdLocation) || (object)location == (object)videoInterstitalAdLocation) {
+		} else if (location.Equals (videoInterstitalAdLocation) || location == videoInterstitalAdLocation) {
 			this.isChartboostVideoInterstitialAdReady = true;
-		} else if (location.Equals (staticInterstitalAdLocation) || (object)location == (object)staticInterstitalAdLocation) {
+		} else if (location.Equals (staticInterstitalAdLocation) || location == staticInterstitalAdLocation) {
 			this.isChartboostStaticInterstitialAdReady = true;
 		}
 	}
@@ -362,11 +362,11 @@ public class AdManager : MonoBehaviour {
 	{
 
 		// Clear the ready flag of the failed location first, then reroute.
-		if (location.Equals (videoInterstitalAdLocation) || (object)location == (object)videoInterstitalAdLocation) {
+		if (location.Equals (videoInterstitalAdLocation) || location == videoInterstitalAdLocation) {
 			this.isChartboostVideoInterstitialAdReady = false;
-		} else if (location.Equals (staticInterstitalAdLocation) || (object)location == (object)staticInterstitalAdLocation) {
+		} else if (location.Equals (staticInterstitalAdLocation) || location == staticInterstitalAdLocation) {
 			this.isChartboostStaticInterstitialAdReady = false;
-		} else if (location.Equals (randomAdLocation) || (object)location == (object)randomAdLocation) {
+		} else if (location.Equals (randomAdLocation) || location == randomAdLocation) {
 			this.isChartboostRandomStaticInterstitialAdReady = false;
 		}
 
@@ -374,7 +374,7 @@ public class AdManager : MonoBehaviour {
 		
 			// A failed video interstitial falls back to a static ad from either network,
 			// preferring the one the coin flip chose.
-			if (location.Equals (videoInterstitalAdLocation) || (object)location == (object)videoInterstitalAdLocation) {
+			if (location.Equals (videoInterstitalAdLocation) || location == videoInterstitalAdLocation) {
 				if (ChartboostSDK.Chartboost.hasInterstitial (this.staticInterstitalAdLocation) || this.interstitial.IsLoaded()) 
 				{
 					if(this.useChartboost)
@@ -397,7 +397,7 @@ public class AdManager : MonoBehaviour {
 					this.cacheAds ();
 					goToScene("MainScene");
 				}
-			}else if(location.Equals(staticInterstitalAdLocation) || (object)location == (object)staticInterstitalAdLocation){
+			}else if(location.Equals(staticInterstitalAdLocation) || location == staticInterstitalAdLocation){
 				// A failed static Chartboost ad falls back to AdMob only when the flip favoured
 				// Chartboost. Otherwise AdMob was already the first choice, so leave for the main
 				// scene.

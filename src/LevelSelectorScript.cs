@@ -26,9 +26,9 @@ public class LevelSelectorScript : MonoBehaviour {
 		Vector3[] corners = new Vector3[4];
     	Rect screenRect = GetScreenRect(canvas.GetComponent<RectTransform>(), corners);
 
-    	float topTextY = ((RectTransform)topTextGameObject.GetComponent<RectTransform>()).localPosition.y;
-    	float xLeftMarker = ((RectTransform)leftMarker.GetComponent<RectTransform>()).localPosition.x;
-    	float xRightMarker = ((RectTransform)rightMarker.GetComponent<RectTransform>()).localPosition.x;
+    	float topTextY = topTextGameObject.GetComponent<RectTransform>().localPosition.y;
+    	float xLeftMarker = leftMarker.GetComponent<RectTransform>().localPosition.x;
+    	float xRightMarker = rightMarker.GetComponent<RectTransform>().localPosition.x;
 
     	float gap = xRightMarker - xLeftMarker;
     	// Fits five buttons plus six half-button gaps between the markers, so the spacing per
@@ -36,7 +36,7 @@ public class LevelSelectorScript : MonoBehaviour {
     	float offset = gap / (numLevelsPerRow + (numLevelsPerRow+1)/2);
 
     	// Equals 2*width/11 scaled by 0.8, which is about 14.5% of screen width.
-    	float buttonSize = (float)Screen.width/(numLevelsPerRow+(numLevelsPerRow+1));
+    	float buttonSize = Screen.width/(numLevelsPerRow+(numLevelsPerRow+1));
     	buttonSize *= 2;
     	buttonSize *= 0.8f;
 
@@ -238,7 +238,7 @@ public class LevelSelectorScript : MonoBehaviour {
 	    float maxY = float.NegativeInfinity;
 	    for (int i = 0; i < 4; ++i)
 	    {
-	        Vector3 screenCoord = (Vector3)RectTransformUtility.WorldToScreenPoint(null, corners[i]);
+	        Vector3 screenCoord = RectTransformUtility.WorldToScreenPoint(null, corners[i]);
 	        
 	        if (screenCoord.x < minX)
 	            minX = screenCoord.x;
