@@ -487,12 +487,12 @@ public class GameManagerPooling : MonoBehaviour {
 			newRestartingProgress = 0.75f;
 		}
 		
-		int enemyIndexClosestToProgile = getEnemyIndexClosestToProgress(newRestartingProgress);
+		int enemyIndexClosestToProgress = getEnemyIndexClosestToProgress(newRestartingProgress);
 		// The stored progress is the actual share at the chosen index, which is usually just above
 		// the checkpoint rather than exactly on it.
-		float newProgress = getProgressUpToIndex(enemyIndexClosestToProgile);
+		float newProgress = getProgressUpToIndex(enemyIndexClosestToProgress);
 
-		PlayerPrefs.SetInt("StartEnemyIndex", enemyIndexClosestToProgile);	
+		PlayerPrefs.SetInt("StartEnemyIndex", enemyIndexClosestToProgress);	
 		PlayerPrefs.SetFloat("LevelProgress", newProgress);	
 		
 		GameObject screenFadder = GameObject.Find("ScreenFadder");
